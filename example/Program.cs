@@ -190,12 +190,6 @@ public static class Program {
 		return button;
 	}
 
-	static GameObject Labelled(string name, Transform parent) {
-		GameObject g = Make(name, parent);
-		Make("Label", g.transform).AddComponent<UILabel>();
-		return g;
-	}
-
 	/// <summary>Level 0: the six panels, their buttons, the bike turntable and the start ad.</summary>
 	static void BuildMenu() {
 		player = rival = null;
