@@ -105,7 +105,7 @@ public static class Program {
 				// The bike rolls as fast as its wheels' rims, along its forward.
 				bike.rigidbody.velocity = bike.transform.forward * (2 * Mathf.PI * bike.wheelColR.radius * bike.wheelColR.rpm / 60);
 			} else {
-				bike.transform.position = new Vector3(Number(w, 2), bike.transform.position.y, Number(w, 3));
+				bike.transform.position = new Vector3(Number(w, 2), w.Length > 5 ? Number(w, 5) : bike.transform.position.y, Number(w, 3));
 				bike.transform.eulerAngles = new Vector3(0, Number(w, 4), 0);
 			}
 			break;

@@ -360,6 +360,7 @@ public class BikeControl : MonoBehaviour {
 		
 		
 		if(Input.GetButton("Acelerate") || acelerateButton.buttonState == EasyButton.ButtonState.Press ) {
+			wheelColR.brakeTorque = 0;
 			if(speed<maxSpeed) {
 				wheelColR.motorTorque = maxTorque;
 			}else {
@@ -374,6 +375,7 @@ public class BikeControl : MonoBehaviour {
 				// Lowers rear grip while braking so the bike slides.
 				GetSlip(1,.4f);
 			}else if(speed>-maxBackSpeed){
+				wheelColR.brakeTorque = 0;
 				wheelColR.motorTorque = -maxTorque;
 			}else {
 				wheelColR.motorTorque = 0;
@@ -383,9 +385,9 @@ public class BikeControl : MonoBehaviour {
 			wheelColR.motorTorque = 0;
 		}
 		
-		// Only the keyboard brake keeps reduced grip; with the on-screen brake the grip from above
-		// is restored in the same step.
-		if(!Input.GetButton("Brake")) {
+		// While the keyboard or on-screen brake is held the reduced grip stays; otherwise the normal
+		// grip is restored.
+		if(!Input.GetButton("Brake") && brakeButton.buttonState != EasyButton.ButtonState.Press) {
 			GetSlip(frictionF,frictionS);
 		}
 		
@@ -407,7 +409,7 @@ public class BikeControl : MonoBehaviour {
 		
 		// dp runs between the two children of the waypoint, so distToLine is the bike's distance
 		// from that gate line in the horizontal plane.
-		Vector3 dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, transform.position.y, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
+		Vector3 dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, 0, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
 		Vector3 p1 = path[currentPoint].GetChild(0).position;
 		p1.y = transform.position.y;
 		
@@ -519,7 +521,7 @@ public class BikeControl : MonoBehaviour {
 	
 	private void GetIAPoint() {
 		
-		Vector3 dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, transform.position.y, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
+		Vector3 dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, 0, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
 		Vector3 p1 = path[currentPoint].GetChild(0).position;
 		p1.y = transform.position.y;
 		
@@ -575,6 +577,8 @@ public class BikeControl : MonoBehaviour {
 		
 		bikeAngle = Vector3.Angle(transform.forward,roadDirection);
 		
+		bikeRightAngle = Vector3.Angle(transform.right,roadDirection);
+		
 		// Rivals must come within 2 units, tighter than the player's 4, before advancing.
 		if(distToLine<2) {
 			currentPoint++;
@@ -591,7 +595,7 @@ public class BikeControl : MonoBehaviour {
 			
 			// Recomputes the distance against the new gate so the speed and brake checks in this
 			// step use it.
-			dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, transform.position.y, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
+			dp = new Vector3(path[currentPoint].GetChild(0).position.x-path[currentPoint].GetChild(1).position.x, 0, path[currentPoint].GetChild(0).position.z-path[currentPoint].GetChild(1).position.z).normalized;
 			p1 = path[currentPoint].GetChild(0).position;
 			p1.y = transform.position.y;
 			

@@ -33,10 +33,14 @@ public class ButtonGUI : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy () {
+		AdmobAdAgent.OnDismissScreenInterstitial -= HandleOnDismissScreenInterstitial;
+	}
+
 	void Update() {	
 		// Escape counts only in scene 0 with the main panel showing. It flags the exit and
 		// requests the ad, and the quit waits for the dismiss handler.
-		if (Input.GetKeyDown(KeyCode.Escape) && Application.loadedLevel == 0 && menuMainPanel.gameObject.activeSelf) {
+		if (Input.GetKeyDown(KeyCode.Escape) && Application.loadedLevel == 0 && menuMainPanel != null && menuMainPanel.gameObject.activeSelf) {
 			salir = true;
 			AdmobAd.Instance ().LoadInterstitialAd ();
 		}

@@ -16,6 +16,7 @@ namespace UnityEngine {
 			GameObject go = obj as GameObject;
 			if (go == null) return;
 			foreach (Transform child in go.transform) Destroy(child.gameObject);
+			go.SendMessage("OnDestroy");
 			scene.Remove(go);
 		}
 

@@ -111,13 +111,13 @@ public class JobTests {
 	[Fact]
 	public void RidingThrottleBrakeSteeringAndGates() {
 		string[] a = Host.Run(Host.Racing, "button Acelerate on", "rpm player 300", "frames 1", "hold RightButton", "frames 1", "button Acelerate off", "button Brake on", "frames 1",
-			"rpm player 0", "frames 1", "place player -1 -50 90", "frames 1");
-		Assert.Contains("torque 50.0 brake 15.0", a[7]);
+			"rpm player 0", "frames 1", "place player -3 -50 90 10", "frames 1");
+		Assert.Contains("torque 50.0 brake 0.0 | rival", a[7]);
 		Assert.Contains("speed 101.8", a[7]);
 		Assert.Contains("player playing normal yaw 90.0 roll 0.0 point 0 laps -1 steer 10.1", a[9]);
 		Assert.Contains("lean -18.8", a[9]);
 		Assert.Contains("torque 0.0 brake 30.0", a[12]);
-		Assert.Contains("torque -50.0", a[14]);
+		Assert.Contains("torque -50.0 brake 0.0", a[14]);
 		Assert.Contains("point 1 laps 0", a[16]);
 	}
 
@@ -142,7 +142,7 @@ public class JobTests {
 
 	[Fact]
 	public void RivalSteersToTheMiddleAndRidesUnderItsLimit() {
-		string[] a = Host.Run(Host.Racing, "place rival -5 -54 90", "frames 1", "rpm rival 770", "frames 1", "place rival -3 -47 90", "frames 1", "place rival -1 -47 90", "frames 1");
+		string[] a = Host.Run(Host.Racing, "place rival -5 -54 90", "frames 1", "rpm rival 770", "frames 1", "place rival -3 -47 90", "frames 1", "place rival -1.5 -47 90 10", "frames 1");
 		Assert.Matches("rival playing normal yaw 90.0 roll [0-9.-]+ point 0 laps -1 steer -", a[6]);
 		Assert.Matches("rival playing normal yaw 90.0 roll [0-9.-]+ point 0 laps -1 steer [0-9]", a[4]);
 		Assert.Matches("rival .* torque 50.0 brake 0.0", a[8]);
