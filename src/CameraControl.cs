@@ -25,10 +25,10 @@ public class CameraControl : MonoBehaviour {
 			}
 		}
 
-		float acc = bike.rigidbody.velocity.magnitude;    	
+		float speed = bike.rigidbody.velocity.magnitude;    	
 		// Field of view grows linearly with speed. With the defaults 60 and 1, a speed of 20 gives
 		// 80.
-		camera.fieldOfView = defaultFOV + acc * zoomRatio ;
+		camera.fieldOfView = defaultFOV + speed * zoomRatio ;
 	}
 	
 	void LateUpdate () {
