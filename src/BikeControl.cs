@@ -241,7 +241,7 @@ public class BikeControl : MonoBehaviour {
 			slipStartTime = Time.time;
 			
 			float magnitud = rigidbody.velocity.magnitude;
-			rigidbody.velocity = new Vector3(0,0,0);
+			rigidbody.velocity = Vector3.zero;
 			// Replaces the current velocity with a push along the road scaled by the previous
 			// speed, e.g. speed 10 gives a force of 200000.
 			rigidbody.AddForce(roadDirection*20000*magnitud);
