@@ -414,20 +414,6 @@ public class BikeControl : MonoBehaviour {
 		p1.y = transform.position.y;
 		
 		distToLine = Vector3.Cross(dp,transform.position-p1).magnitude;
-		Vector3 p0;
-		
-		if(currentPoint==0) {
-			// From waypoint 0 the previous point wraps to the last one.
-			p0 = path[path.Length-1].GetChild(0).transform.position;
-			p0 = new Vector3(p0.x,3,p0.z);
-		}else {
-			p0 = path[currentPoint-1].GetChild(0).transform.position;
-			p0 = new Vector3(p0.x,3,p0.z);
-		}
-		
-		Vector3 p2 = path[currentPoint].GetChild(0).transform.position;
-		p2 = new Vector3(p2.x,3,p2.z);
-		
 		
 		roadDirection = path[currentPoint].transform.forward;
 		
